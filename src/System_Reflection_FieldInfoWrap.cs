@@ -517,6 +517,31 @@ public partial class System_Reflection_FieldInfoWrap
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int GetValueDirect(IntPtr L)
+	{
+		// Self and the target. A TypedReference can't travel through Lua, so the reference to the
+		// target is made here.
+		LuaScriptMgr.CheckArgsCount(L, 2);
+		System.Reflection.FieldInfo obj = (System.Reflection.FieldInfo)LuaScriptMgr.GetNetObjectSelf(L, 1, "System.Reflection.FieldInfo");
+		object arg0 = LuaScriptMgr.GetVarObject(L, 2);
+		object o = obj.GetValueDirect(__makeref(arg0));
+		LuaScriptMgr.PushVarObject(L, o);
+		return 1;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int SetValueDirect(IntPtr L)
+	{
+		// Self, the target and the value.
+		LuaScriptMgr.CheckArgsCount(L, 3);
+		System.Reflection.FieldInfo obj = (System.Reflection.FieldInfo)LuaScriptMgr.GetNetObjectSelf(L, 1, "System.Reflection.FieldInfo");
+		object arg0 = LuaScriptMgr.GetVarObject(L, 2);
+		object arg1 = LuaScriptMgr.GetVarObject(L, 3);
+		obj.SetValueDirect(__makeref(arg0), arg1);
+		return 0;
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
 	static int GetFieldFromHandle(IntPtr L)
 	{
 		// This is static, so there is no self and the count is the handle arguments alone.
