@@ -86,7 +86,7 @@ namespace ULUABase
 		static LuaScriptMgr()
 		{
 			// MoonSharp takes the UnityEngine stand-in for the engine: it would print an error while it
-			// sets up its engine loader and send Lua's print nowhere. It is set up for .NET instead.
+			// sets up its engine's file loader, and send Lua's print nowhere. It is set up for .NET instead.
 			TextWriter console = Console.Out;
 			Console.SetOut(TextWriter.Null);
 			Script.GlobalOptions.Platform = new DotNetCorePlatformAccessor();
@@ -107,7 +107,7 @@ namespace ULUABase
 
 		public object[] DoFile(string fileName)
 		{
-			return Results(lua.DoString(File.ReadAllText(fileName), null, fileName));
+			return Results(lua.DoFile(fileName));
 		}
 
 		/// <summary>
