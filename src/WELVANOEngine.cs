@@ -41,9 +41,10 @@ public class WELVANOEngine
 				else
 				{
 					// Instances collected since they were registered are dropped without notice.
-					if (!sp.IsStatic && sp.classObj.IsAlive)
+					object target = sp.classObj.Target;
+					if (!sp.IsStatic && target != null)
 					{
-						Register(sp.classObj.Target, sp.instanceName, sp.fieldName, sp.updateInterval);
+						Register(target, sp.instanceName, sp.fieldName, sp.updateInterval);
 					}
 				}
 			}

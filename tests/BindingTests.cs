@@ -133,6 +133,7 @@ public class BindingTests
 			fails('RegisterValue expected as self', RegisterValue.GetValue, nil)
 			fails('Could not find', System.IO.Directory.Delete, '/no/such/folder')
 			fails('Unable to cast', RegisterValue.GetValue, RegisterValue.SupportedTypes)
+			fails('outside the array', function() return RegisterValue.SupportedTypes[4] end)
 			fails('cannot access field nothing', function() return rv.nothing end)
 			fails('cannot assign member SupportedTypes', function() rv.SupportedTypes = nil end)
 			fails('cannot assign member FieldType', function() rv.fieldInfo.FieldType = nil end)");

@@ -52,8 +52,11 @@ public class ClientTests : IDisposable
 		string file = Path.GetTempFileName();
 		byte[] bytes = { 0, 1, 2, 255 };
 		File.WriteAllBytes(file, bytes);
+		// An upload that names no file goes to log.txt, and the server goes on taking uploads.
+		Lua.Run("WELVANO.Client.New('" + url + "', [[" + file + "]], nil):SendFile()");
 		Lua.Run("WELVANO.Client.New('" + url + "', [[" + file + "]], 'trace.bin'):SendFile()");
 		Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(folder, "trace.bin")));
+		Assert.True(File.Exists(Path.Combine(folder, "log.txt")));
 	}
 
 	[Fact]

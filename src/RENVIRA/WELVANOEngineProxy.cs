@@ -29,7 +29,7 @@ namespace RENVIRA
         public void Enable()
         {
             if (!_inited) Init();
-            if (_inited) WELVANOEngine.Set(Instance);
+            if (_inited) WELVANOEngine.Set(this);
         }
 
         public void Disable()

@@ -24,9 +24,10 @@ class UploadServer
 			MemoryStream body = new MemoryStream();
 			context.Request.InputStream.CopyTo(body);
 			string disposition = context.Request.Headers["Content-Disposition"];
-			if (disposition != null)
+			string name = disposition == null ? null : ContentDispositionHeaderValue.Parse(disposition).FileName;
+			if (name != null)
 			{
-				string name = Path.GetFileName(ContentDispositionHeaderValue.Parse(disposition).FileName.Trim('"'));
+				name = Path.GetFileName(name.Trim('"'));
 				File.WriteAllBytes(Path.Combine(folder, name), body.ToArray());
 				Console.WriteLine("file " + name + " " + body.Length + " bytes");
 			}
