@@ -43,8 +43,11 @@ namespace ULUABase
 			public DynValue Index(Script script, object obj, DynValue index, bool isDirectIndexing)
 			{
 				Array array = obj as Array;
-				if (array != null && index.Type == DataType.Number && (index.Number < 0 || index.Number >= array.Length)) throw new ScriptRuntimeException("index " + index.Number + " is outside the array");
-				if (array != null && index.Type == DataType.Number) return owner.ToLua(array.GetValue((int)index.Number));
+				if (array != null && index.Type == DataType.Number)
+				{
+					if (index.Number < 0 || index.Number >= array.Length) throw new ScriptRuntimeException("index " + index.Number + " is outside the array");
+					return owner.ToLua(array.GetValue((int)index.Number));
+				}
 				if (array != null && index.String == "Length") return DynValue.NewNumber(array.Length);
 				return owner.GetMember(obj.GetType(), owner.ToLua(obj), index.String);
 			}
