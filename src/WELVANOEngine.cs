@@ -42,7 +42,7 @@ public class WELVANOEngine
 				{
 					// Instances collected since they were registered are dropped without notice.
 					object target = sp.classObj.Target;
-					if (!sp.IsStatic && target != null)
+					if (target != null)
 					{
 						Register(target, sp.instanceName, sp.fieldName, sp.updateInterval);
 					}
