@@ -485,12 +485,12 @@ public class RegisterValueWrap
 		// The order matches RegisterValue.Init: watched object, type, field name, instance name,
 		// update interval. The proxy passes null for the object on static registrations and null
 		// for the type on instance ones.
-		System.Object o1 = ULUABase.LuaScriptMgr.GetVarObject(L, 2);
+		System.Object arg0 = ULUABase.LuaScriptMgr.GetVarObject(L, 2);
 		System.Type arg1=ULUABase.LuaScriptMgr.GetTypeObject(L, 3);
 		System.String arg2=ULUABase.LuaScriptMgr.GetLuaString(L, 4);
 		System.String arg3=ULUABase.LuaScriptMgr.GetLuaString(L, 5);
 		System.Single arg4=(float)ULUABase.LuaScriptMgr.GetNumber(L, 6);
-		System.Boolean o = obj.Init(o1,arg1,arg2,arg3,arg4);
+		System.Boolean o = obj.Init(arg0,arg1,arg2,arg3,arg4);
 		// Lua receives the boolean result of Init.
 		ULUABase.LuaScriptMgr.Push(L, o);
 		return 1;
