@@ -2,7 +2,7 @@ using System;
 using ULUABase;
 using LuaInterface;
 
-public partial class System_Reflection_FieldInfoWrap
+public class System_Reflection_FieldInfoWrap
 {
 	/// <summary>
 	/// Builds the Lua library table for FieldInfo. Every entry in regs and fields must point at a
